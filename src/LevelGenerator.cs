@@ -154,12 +154,12 @@ public class LevelGenerator : MonoBehaviour
         if (horizontalStartPoint > 0)
         {
             startPos.x = Random.Range(0, 2) > 0 ? currentLevel.cells.GetLength(0) - 2 : 1;
-            startPos.y = Random.Range(0, currentLevel.cells.GetLength(1) - 1);
+            startPos.y = Random.Range(1, currentLevel.cells.GetLength(1) - 1);
         }
         else
         {
             startPos.y = Random.Range(0, 2) > 0 ? currentLevel.cells.GetLength(1) - 2 : 1;
-            startPos.x = Random.Range(0, currentLevel.cells.GetLength(0) - 1);
+            startPos.x = Random.Range(1, currentLevel.cells.GetLength(0) - 1);
         }
 
 
