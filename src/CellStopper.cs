@@ -27,7 +27,7 @@ public class CellStopper : CellModificator {
             Vector3 normalAxis = transform.up;
             // Sinks the effect by half the cell's local height, then lifts it 0.01 along the
             // normal so it does not clip into the surface.
-            GO_fx.transform.localPosition = (-normalAxis) * transform.localPosition.y / 2.0f + normalAxis * 0.01f;
+            GO_fx.transform.localPosition = (-normalAxis) * transform.localScale.y / 2.0f + normalAxis * 0.01f;
             GO_fx.transform.localRotation = Quaternion.identity;
         }
     }

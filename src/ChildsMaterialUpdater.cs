@@ -26,7 +26,12 @@ public class ChildsMaterialUpdater : MonoBehaviour {
             if (r.GetComponentInParent<ChildsMaterialUpdater>() == this) //защита от возникновения ошибки мвксимальной глубины рекурсии при двух ChildsMaterialUpdater
             {
                 if (includeThisObject || r.gameObject != this.gameObject)
-                    r.material = material;
+                {
+                    if (Application.isPlaying)
+                        r.material = material;
+                    else
+                        r.sharedMaterial = material;
+                }
             }
         }
     }

@@ -231,6 +231,7 @@ public class LevelGenerator : MonoBehaviour
             else
             {
                 Debug.Log($"путь проложен на длину {pathLength - restPathLength} из {pathLength}");
+                lineRenderer.positionCount = pathLength - restPathLength;
                 restPathLength = 0;
             }
         }

@@ -187,7 +187,8 @@ public class GameTests
         CellStopper stopper = cell.AddModificator<CellStopper>("Stopper");
         Assert.Equal("Stopper_fx", Assert.Single(stopper.GetComponentsInChildren<ParticleSystem>()).gameObject.name);
         stopper.RespawnFX();
-        Assert.Single(stopper.GetComponentsInChildren<ParticleSystem>());
+        // Half the stopper's height down, 0.01 up.
+        AssertNear(new Vector3(0, -0.49f, 0), Assert.Single(stopper.GetComponentsInChildren<ParticleSystem>()).transform.localPosition);
 
         Player player = new GameObject("Player").AddComponent<Player>();
         player.moveDirection = new Vector2Int(1, 0);

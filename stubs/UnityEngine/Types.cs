@@ -85,6 +85,12 @@ namespace UnityEngine
                 ownCopy = false;
             }
         }
+
+        public Material sharedMaterial
+        {
+            get { return shared; }
+            set { material = value; }
+        }
     }
 
     public class MeshRenderer : Renderer { }
