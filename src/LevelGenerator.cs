@@ -236,50 +236,36 @@ public class LevelGenerator : MonoBehaviour
             }
         }
 
-        Cell[,] cells = currentLevel.cells;
-        int lastXPos = cells.GetUpperBound(0);
-        int lastYPos = cells.GetUpperBound(1);
-        for (int x = cells.GetLowerBound(0); x <= lastXPos; x++)
+        foreach (Cell cell in currentLevel.cells)
         {
-            for (int y = cells.GetLowerBound(1); y <= lastYPos; y++)
+            if (!currentLevel.isBorder(cell.mapPosition) && !cell.GetModificator("StartPoint") &&
+                        !cell.GetModificator("PathPoint") && !cell.GetModificator("Wall"))
             {
-                Cell cell = cells[x, y];
-                if (!currentLevel.isBorder(cell.mapPosition) && !cell.GetModificator("StartPoint") &&
-                            !cell.GetModificator("PathPoint") && !cell.GetModificator("Wall"))
-                {
-                    currentLevel.CreateWall(cell.mapPosition);
-                }
+                currentLevel.CreateWall(cell.mapPosition);
             }
         }
     }
 
     private void FixNonAviliablePath()
     {
-        Cell[,] cells = currentLevel.cells;
-        int lastXPos = cells.GetUpperBound(0);
-        int lastYPos = cells.GetUpperBound(1);
-        for (int x = cells.GetLowerBound(0); x <= lastXPos; x++)
+        foreach (Cell cell in currentLevel.cells)
         {
-            for (int y = cells.GetLowerBound(1); y <= lastYPos; y++)
+            if (cell.GetModificator("PathPoint"))
             {
-                Cell cell = cells[x, y];
-                if (cell.GetModificator("PathPoint"))
-                {
-                    bool va = currentLevel.isAviliablePathCell(cell, out List<Cell> avList);
+                bool va = currentLevel.isAviliablePathCell(cell, out List<Cell> avList);
 
-                    if (!va && avList.Count > 0)
+                if (!va && avList.Count > 0)
+                {
+                    Cell mc = avList[Random.Range(0, avList.Count)];
+                    if (!mc.GetModificator<CellStopper>())
                     {
-                        Cell mc = avList[Random.Range(0, avList.Count)];
-                        if (!mc.GetModificator<CellStopper>())
+                        if (levelSettings.stopperPrefab == null)
                         {
-                            if (levelSettings.stopperPrefab == null)
-                            {
-                                mc.AddModificator<CellStopper>("Stopper");
-                            }
-                            else
-                            {
-                                mc.AddModificatorFromPrefab<CellStopper>(levelSettings.stopperPrefab);
-                            }
+                            mc.AddModificator<CellStopper>("Stopper");
+                        }
+                        else
+                        {
+                            mc.AddModificatorFromPrefab<CellStopper>(levelSettings.stopperPrefab);
                         }
                     }
                 }
@@ -289,28 +275,20 @@ public class LevelGenerator : MonoBehaviour
 
     private void CreatePaint()
     {
-        Cell[,] cells = currentLevel.cells;
-        int lastXPos = cells.GetUpperBound(0);
-        int lastYPos = cells.GetUpperBound(1);
-        for (int x = cells.GetLowerBound(0); x <= lastXPos; x++)
+        foreach (Cell cell in currentLevel.cells)
         {
-            for (int y = cells.GetLowerBound(1); y <= lastYPos; y++)
+            CellModificator wall = cell.GetModificator("Wall");
+            if (!wall)
             {
-                Cell cell = cells[x, y];
+                CellPainter painter = cell.AddModificator<CellPainter>("Paint");
+                painter.settings = painterSettings;
+                painter.Initialize();
 
-                CellModificator wall = cell.GetModificator("Wall");
-                if (!wall)
+                // должен быть коллайдер на каждой клетке пола
+                // со стенной клеткой проблема было только на ранних версиях, сейчас коллайдер на стенах не мешает
+                if (!cell.gameObject.GetComponent<MeshCollider>())
                 {
-                    CellPainter painter = cell.AddModificator<CellPainter>("Paint");
-                    painter.settings = painterSettings;
-                    painter.Initialize();
-
-                    // должен быть коллайдер на каждой клетке пола
-                    // со стенной клеткой проблема было только на ранних версиях, сейчас коллайдер на стенах не мешает
-                    if (!cell.gameObject.GetComponent<MeshCollider>())
-                    {
-                        cell.gameObject.AddComponent<MeshCollider>();
-                    }
+                    cell.gameObject.AddComponent<MeshCollider>();
                 }
             }
         }
