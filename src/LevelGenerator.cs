@@ -117,8 +117,8 @@ public class LevelGenerator : MonoBehaviour
         filter.sharedMesh.CombineMeshes(combine);
         renderer.material = levelSettings.cellMaterial;
 
-        MeshCollider collider2 = gO.AddComponent<MeshCollider>();
-        collider2.isTrigger = false;
+        MeshCollider meshCollider = gO.AddComponent<MeshCollider>();
+        meshCollider.isTrigger = false;
         gO.gameObject.SetActive(true);
 
 
