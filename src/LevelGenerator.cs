@@ -119,7 +119,7 @@ public class LevelGenerator : MonoBehaviour
 
         MeshCollider meshCollider = gO.AddComponent<MeshCollider>();
         meshCollider.isTrigger = false;
-        gO.gameObject.SetActive(true);
+        gO.SetActive(true);
 
 
         SerializeMesh serializeMesh = gO.GetComponent<SerializeMesh>();
@@ -147,11 +147,11 @@ public class LevelGenerator : MonoBehaviour
 
     private void GenerateBasePath()
     {
-        int horizontalStartPoint = Random.Range(0, 2) > 0 ? 1 : 0;
+        bool horizontalStartPoint = Random.Range(0, 2) > 0;
         Vector2Int startPos = Vector2Int.zero;
 
 
-        if (horizontalStartPoint > 0)
+        if (horizontalStartPoint)
         {
             startPos.x = Random.Range(0, 2) > 0 ? currentLevel.cells.GetLength(0) - 2 : 1;
             startPos.y = Random.Range(1, currentLevel.cells.GetLength(1) - 1);
@@ -208,7 +208,6 @@ public class LevelGenerator : MonoBehaviour
                 if (!changed && Random.Range(0, 100) <= chanceToChangeDirection)
                 {
                     Vector2Int direction = lastDirection;
-                    Vector2Int opposite = new Vector2Int(-lastDirection.x, -lastDirection.y);
                     while (direction == lastDirection)
                     {
                         direction = GetPathRandomDirection(currentPos);
@@ -310,9 +309,8 @@ public class LevelGenerator : MonoBehaviour
 
         List<Vector2Int> res = new List<Vector2Int>() { };
 
-        for (int i = 0; i < directions.Length; i++)
+        foreach (Vector2Int direction in directions)
         {
-            Vector2Int direction = directions[i];
             Cell forward = currentLevel.GetNearbyCell(currentPos, direction);
 
 

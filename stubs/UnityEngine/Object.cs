@@ -76,8 +76,6 @@ namespace UnityEngine
             if (value) foreach (var behaviour in GetComponentsInChildren<MonoBehaviour>()) behaviour.Wake();
         }
 
-        public GameObject gameObject => this;
-
         public T AddComponent<T>() where T : Component
         {
             T component = Activator.CreateInstance<T>();
