@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class Level : MonoBehaviour
 {
-    private static readonly Vector2Int[] directions = new Vector2Int[]
+    public static readonly Vector2Int[] directions = new Vector2Int[]
     {
         new Vector2Int(-1, 0),
         new Vector2Int(0, 1),

@@ -299,17 +299,9 @@ public class LevelGenerator : MonoBehaviour
 
     private Vector2Int GetPathRandomDirection(Vector2Int currentPos)
     {
-        Vector2Int[] directions = new Vector2Int[]
-        {
-            new Vector2Int(-1, 0),
-            new Vector2Int(0, 1),
-            new Vector2Int(1, 0),
-            new Vector2Int(0, -1),
-        };
-
         List<Vector2Int> res = new List<Vector2Int>() { };
 
-        foreach (Vector2Int direction in directions)
+        foreach (Vector2Int direction in Level.directions)
         {
             Cell forward = currentLevel.GetNearbyCell(currentPos, direction);
 
